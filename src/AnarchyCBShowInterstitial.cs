@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AnarchyCBShowInterstitial : MonoBehaviour {
+
+  public AnarchyCBShowInterstitial() {
+  }
+  /// <summary>
+  /// Runs on every activation, so each re-enable requests another interstitial.
+  /// </summary>
+  void OnEnable () {
+    ChartboostSDK.Chartboost.showInterstitial( ChartboostSDK.CBLocation.Default );
+  }
+}
