@@ -23,7 +23,7 @@ namespace AntWar
         /// <summary>
         /// Controller object for the game's graphical interface.
         /// </summary>
-        public static AntGUI GUI { get; set; }
+        public static AntGUI.AntGUI GUI { get; set; }
         #endregion GUI
 
         #region Simulators
@@ -271,7 +271,7 @@ namespace AntWar
             var guiGO = Instantiate(Configuration.guiPrefab);
             guiGO.SetActive(false);
             DontDestroyOnLoad(guiGO);
-            GUI = guiGO.GetComponent<AntGUI>();
+            GUI = guiGO.GetComponent<AntGUI.AntGUI>();
 
             EventSimulator.StepToFirstDay();
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using AntWar.Market;
 
 namespace AntWar {
     namespace Store {

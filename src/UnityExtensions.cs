@@ -34,5 +34,17 @@ namespace AntWar
         {
             return GetComponentWithInterface<T>(go.transform);
         }
+
+        public static void SetParentKeepLocalTransform(this Transform transform, Transform parent)
+        {
+            Vector3 pos = transform.localPosition;
+            Quaternion rot = transform.localRotation;
+            Vector3 scale = transform.localScale;
+
+            transform.parent = parent;
+            transform.localPosition = pos;
+            transform.localRotation = rot;
+            transform.localScale = scale;
+        }
     }
 }

@@ -1,0 +1,93 @@
+// The host driver: NOT part of Unity's API. It plays the part of the Unity player for the example program and the tests:
+// registers scene builders, loads the first scene, runs frames, and presses objects the way NGUI's UICamera does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        public const float FrameSeconds = 0.05f;
+
+        /// <summary>Names of the clips played audibly, in order.</summary>
+        public static readonly List<string> PlayedSounds = new List<string>();
+
+        /// <summary>Exceptions thrown by the game's scripts (logged and survived, as Unity does).</summary>
+        public static readonly List<string> Errors = new List<string>();
+
+        public static bool QuitRequested { get; internal set; }
+
+        public static IList<GameObject> RootObjects { get { return Engine.Roots.AsReadOnly(); } }
+
+        /// <summary>A clean engine: every object gone, no scenes, time at 0, PlayerPrefs and Resources re-read on next use.</summary>
+        public static void Reset()
+        {
+            Engine.Reset();
+            PlayedSounds.Clear();
+            Errors.Clear();
+            QuitRequested = false;
+        }
+
+        public static void RegisterScene(int buildIndex, string name, Action build)
+        {
+            Engine.Scenes.Add(new Engine.SceneEntry { buildIndex = buildIndex, name = name, build = build });
+        }
+
+        public static void LoadFirstScene()
+        {
+            SceneManagement.SceneManager.LoadScene(0);
+            RunFrame();
+        }
+
+        public static void RunFrame() { Engine.RunFrame(); }
+
+        public static void RunSeconds(float seconds)
+        {
+            for (float t = 0f; t < seconds - 0.001f && !QuitRequested; t += FrameSeconds) RunFrame();
+        }
+
+        public static void Press(GameObject go)
+        {
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Engine.FlushDestroys();
+        }
+
+        public static void PressKey(KeyCode key)
+        {
+            Input.s_Held.Add(key);
+            Input.s_Down.Add(key);
+            RunFrame();
+            Input.s_Held.Remove(key);
+            Input.s_Up.Add(key);
+            RunFrame();
+        }
+
+        public static bool TakesPress(GameObject go)
+        {
+            return go.GetComponents<MonoBehaviour>().Any(mb => Messages.Has(mb, "OnPress") || Messages.Has(mb, "OnClick"));
+        }
+
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Split('/');
+            foreach (var root in Engine.Roots.Where(r => r.name == parts[0]))
+            {
+                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            Transform p = go.transform.parent;
+            return p == null ? go.name : PathOf(p.gameObject) + "/" + go.name;
+        }
+
+        /// <summary>Every live object, depth first from the roots in creation order.</summary>
+        public static IEnumerable<GameObject> AllObjects() { return Engine.Roots.ToList().SelectMany(Engine.Walk); }
+    }
+}
