@@ -33,9 +33,8 @@ public static class NGUIMath
             for (Transform p = w.transform; p != t; p = p.parent) pos = pos + p.localPosition;
             Vector3 lo = new Vector3(pos.x - w.width * 0.5f, pos.y - w.height * 0.5f, pos.z);
             Vector3 hi = new Vector3(pos.x + w.width * 0.5f, pos.y + w.height * 0.5f, pos.z);
-            if (!any) { min = lo; max = hi; any = true; continue; }
-            min = new Vector3(Mathf.Min(min.x, lo.x), Mathf.Min(min.y, lo.y), Mathf.Min(min.z, lo.z));
-            max = new Vector3(Mathf.Max(max.x, hi.x), Mathf.Max(max.y, hi.y), Mathf.Max(max.z, hi.z));
+            if (!any) { min = lo; max = hi; any = true; }
+            else { min = Vector3.Min(min, lo); max = Vector3.Max(max, hi); }
         }
         return new Bounds((min + max) * 0.5f, max - min);
     }

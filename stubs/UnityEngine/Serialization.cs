@@ -54,6 +54,13 @@ namespace UnityEngine
             return !typeof(Delegate).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t.IsDefined(typeof(SerializableAttribute), false);
         }
 
+        /// <summary>Like Unity's serializer: the parameterless constructor when there is one, else no constructor at all.</summary>
+        private static object New(Type t)
+        {
+            return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+        }
+
         private static void AfterDeserialize(object o)
         {
             if (o is ISerializationCallbackReceiver r) r.OnAfterDeserialize();
@@ -130,7 +137,7 @@ namespace UnityEngine
                 foreach (var e in (IList)v) copy.Add(CopyValue(e, map));
                 return copy;
             }
-            object inst = Activator.CreateInstance(t, true);
+            object inst = New(t);
             CopyFields(v, inst, map);
             AfterDeserialize(inst);
             return inst;
@@ -200,8 +207,8 @@ namespace UnityEngine
             Type type = target.GetType();
             foreach (var p in e.EnumerateObject())
             {
-                if (p.Name == "type") continue;
                 var f = SerializedFields(type).FirstOrDefault(x => x.Name == p.Name);
+                if (f == null && p.Name == "type") continue;
                 if (f != null) { f.SetValue(target, Convert(p.Value, f.FieldType, ctx)); continue; }
                 var prop = type.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public);
                 if (prop != null && prop.CanWrite) prop.SetValue(target, Convert(p.Value, prop.PropertyType, ctx));
@@ -245,7 +252,7 @@ namespace UnityEngine
                 if (at == null) throw new InvalidOperationException("No object at path '" + s + "' in prefab '" + ctx.root.name + "'.");
                 return t == typeof(GameObject) ? (object)at.gameObject : at.gameObject.GetComponent(t);
             }
-            object inst = Activator.CreateInstance(t, true);
+            object inst = New(t);
             Fill(inst, j, ctx);
             AfterDeserialize(inst);
             return inst;
