@@ -70,21 +70,30 @@ namespace UnityEngine
             return go.GetComponents<MonoBehaviour>().Any(mb => Messages.Has(mb, "OnPress") || Messages.Has(mb, "OnClick"));
         }
 
+        /// <summary>A live object by path from a root, active or not; "Name#2" is the second of same-named siblings.</summary>
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split('/');
-            foreach (var root in Engine.Roots.Where(r => r.name == parts[0]))
+            IEnumerable<GameObject> level = Engine.Roots.ToList();
+            GameObject found = null;
+            foreach (string part in path.Split('/'))
             {
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
-                if (t != null) return t.gameObject;
+                int hash = part.LastIndexOf('#');
+                int nth = hash > 0 && int.TryParse(part.Substring(hash + 1), out int n) ? n : 1;
+                string name = hash > 0 && nth != 1 || part.EndsWith("#1") ? part.Substring(0, hash) : part;
+                found = level.Where(g => g.name == name).Skip(nth - 1).FirstOrDefault();
+                if (found == null) return null;
+                level = found.transform.m_Children.Select(t => t.gameObject);
             }
-            return null;
+            return found;
         }
 
         public static string PathOf(GameObject go)
         {
             Transform p = go.transform.parent;
-            return p == null ? go.name : PathOf(p.gameObject) + "/" + go.name;
+            var siblings = p == null ? Engine.Roots : p.m_Children.Select(t => t.gameObject).ToList();
+            int nth = siblings.Where(g => g.name == go.name).ToList().IndexOf(go) + 1;
+            string name = nth > 1 ? go.name + "#" + nth : go.name;
+            return p == null ? name : PathOf(p.gameObject) + "/" + name;
         }
 
         /// <summary>Every live object, depth first from the roots in creation order.</summary>
