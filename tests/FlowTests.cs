@@ -183,11 +183,14 @@ namespace AntWar.Tests
             Player player = Player.Current;
             player.Level = Game.Model.Levels.Lookup(2);
             player.HatchFactor = player.DigFactor = player.ForageFactor = 0f;
+            Game.Current.LoadLocationScene("garden");
+            EngineHost.RunFrame();
 
             SimulateDay();
             EngineHost.RunSeconds(1.5f);
             Assert.False(Game.EventSimulator.IsSimulatingEvents); // the day ends at once
             Assert.Equal(1, player.Level.LevelNumber);
+            Assert.Equal("yard", SceneManager.GetActiveScene().name);
             Assert.InRange(player.Resources.Population, 18, 22);
             Assert.InRange(player.Resources.NestSize, 35, 45);
             Assert.Equal(player.Resources.NestSize - player.RequiredFoodPerTick, player.Resources.Food);
@@ -231,8 +234,11 @@ namespace AntWar.Tests
         {
             StartNewGame();
             Game.TemperatureFormat = TemperatureFormat.Celsius; // a static that outlives the engine's reset
-            EngineHost.RunFrame();
             WeatherSimulator weather = Game.WeatherSimulator;
+            for (int i = 0; i < 50 && weather.SkyType == weather.PredictedSkyType; i++)
+                Game.EventSimulator.StepToNextDay(); // a day whose forecast differs, so the icons tell them apart
+            Assert.NotEqual(weather.SkyType, weather.PredictedSkyType);
+            EngineHost.RunFrame();
             string today = Localization.Localize("Sky." + weather.SkyType), tomorrow = Localization.Localize("Sky." + weather.PredictedSkyType);
             string celsius = Localization.Localize("Weather.Celsius"), fahrenheit = Localization.Localize("Weather.Fahrenheit");
             Assert.Equal(string.Format(Localization.Localize("Weather.Today"), string.Format(celsius, Mathf.RoundToInt((weather.Temperature - 32f) * 5f / 9f)), today),
