@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using AntWar.Example;
 using UnityEngine;
 
@@ -71,7 +72,10 @@ public static class Program
         }
     }
 
-    /// <summary>Each active label as "PATH: text", each active object that takes a press as "[press] PATH".</summary>
+    /// <summary>
+    /// Each active label as "PATH: text" (without NGUI's colour codes, which a player sees as colours), each active object that
+    /// takes a press as "[press] PATH".
+    /// </summary>
     private static void Print(string command)
     {
         Console.WriteLine("> " + command);
@@ -79,7 +83,7 @@ public static class Program
         {
             UILabel label = go.GetComponent<UILabel>();
             if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
-                Console.WriteLine("  " + EngineHost.PathOf(go) + ": " + label.text.Replace("\n", "\n    "));
+                Console.WriteLine("  " + EngineHost.PathOf(go) + ": " + Regex.Replace(label.text, @"\[([0-9a-fA-F]{6}|-)\]", "").Replace("\n", "\n    "));
             if (EngineHost.TakesPress(go)) Console.WriteLine("  [press] " + EngineHost.PathOf(go));
         }
     }

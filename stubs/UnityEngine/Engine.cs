@@ -171,7 +171,6 @@ namespace UnityEngine
         {
             co.m_WaitingOn = null;
             co.m_ResumeFrame = -1;
-            co.m_ResumeTime = -1f;
             bool more;
             try { more = co.m_Routine.MoveNext(); }
             catch (Exception e) { Report(e); more = false; }
@@ -182,7 +181,6 @@ namespace UnityEngine
                 if (nested.m_Done) Step(co);
                 else co.m_WaitingOn = nested;
             }
-            else if (current is WaitForSeconds wait) co.m_ResumeTime = Time.time + wait.m_Seconds;
             else co.m_ResumeFrame = Time.frameCount + 1;
         }
 
@@ -249,8 +247,7 @@ namespace UnityEngine
                     Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
             }
             foreach (var co in s_Coroutines.ToList())
-                if (!co.m_Done && co.m_WaitingOn == null &&
-                    ((co.m_ResumeFrame >= 0 && Time.frameCount >= co.m_ResumeFrame) || (co.m_ResumeTime >= 0f && Time.time >= co.m_ResumeTime)))
+                if (!co.m_Done && co.m_WaitingOn == null && co.m_ResumeFrame >= 0 && Time.frameCount >= co.m_ResumeFrame)
                     Step(co);
             foreach (var play in s_DelayedPlays.Where(p => p.time <= Time.time).ToList())
             {
@@ -274,7 +271,6 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_DelayedPlays.Clear();
-            Input.s_Held.Clear();
             Input.s_Down.Clear();
             Input.s_Up.Clear();
             Time.time = 0f;

@@ -57,10 +57,8 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key)
         {
-            Input.s_Held.Add(key);
             Input.s_Down.Add(key);
             RunFrame();
-            Input.s_Held.Remove(key);
             Input.s_Up.Add(key);
             RunFrame();
         }

@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool m_IsAsset;
         internal bool m_DontDestroy;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool isAsset)

@@ -34,16 +34,12 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Serialization.Clone(original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Serialization.Clone(original); }
 
-        public static Object Instantiate(Object original) { return Serialization.Clone(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Serialization.Clone(original, parent); }
+        public static Object Instantiate(Object original) { return Serialization.Clone(original); }
 
         /// <summary>Destruction happens at the end of the frame (or of the host's press), as in Unity.</summary>
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
-
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

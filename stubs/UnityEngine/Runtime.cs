@@ -30,7 +30,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
 
         /// <summary>Sends OnApplicationQuit to every script, saves PlayerPrefs and ends the host's run.</summary>
         public static void Quit()
@@ -55,9 +54,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
     }
@@ -70,13 +68,10 @@ namespace UnityEngine
         public bool mute;
         public float volume = 1f;
 
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = clip != null; Record(clip); }
+        public void Play() { Record(clip); }
         public void PlayDelayed(float delay) { Engine.AddDelayedPlay(this, delay); }
         public void PlayOneShot(AudioClip clip) { Record(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { Record(clip); }
-        public void Stop() { isPlaying = false; Engine.CancelDelayedPlays(this); }
+        public void Stop() { Engine.CancelDelayedPlays(this); }
 
         private void Record(AudioClip played)
         {
@@ -91,14 +86,11 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     /// <summary>A load takes effect at the start of the next frame, when the host runs the scene's registered builder.</summary>
     public static class SceneManager
     {
-        public static int sceneCountInBuildSettings { get { return Engine.Scenes.Count; } }
-
         public static Scene GetActiveScene() { return Engine.ActiveScene; }
 
         public static void LoadScene(int sceneBuildIndex) { Engine.RequestScene(Engine.Scenes.Find(s => s.buildIndex == sceneBuildIndex), sceneBuildIndex.ToString()); }

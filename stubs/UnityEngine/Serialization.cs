@@ -38,7 +38,7 @@ namespace UnityEngine
 
         private static bool IsUnityStruct(Type t)
         {
-            return t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color) || t == typeof(Quaternion) || t == typeof(Bounds);
+            return t == typeof(Vector3) || t == typeof(Color) || t == typeof(Quaternion) || t == typeof(Bounds);
         }
 
         private static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
@@ -68,7 +68,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
@@ -88,8 +88,8 @@ namespace UnityEngine
             foreach (var c in map.Values.OfType<Component>()) AfterDeserialize(c);
             root.name = source.name + "(Clone)";
             foreach (var go in Engine.Walk(root)) go.m_IsAsset = false;
-            if (parent != null) root.transform.SetParent(parent, false);
-            else { Engine.Roots.Add(root); Engine.Sync(root); }
+            Engine.Roots.Add(root);
+            Engine.Sync(root);
             return (Object)map[original];
         }
 
@@ -227,7 +227,6 @@ namespace UnityEngine
             if (t.IsPrimitive) return System.Convert.ChangeType(j.GetDouble(), t, CultureInfo.InvariantCulture);
             if (t == typeof(Color)) { var a = Floats(j); return new Color(a[0], a[1], a[2], a.Length > 3 ? a[3] : 1f); }
             if (t == typeof(Vector3)) { var a = Floats(j); return new Vector3(a[0], a[1], a.Length > 2 ? a[2] : 0f); }
-            if (t == typeof(Vector2)) { var a = Floats(j); return new Vector2(a[0], a[1]); }
             if (t == typeof(Quaternion)) { var a = Floats(j); return new Quaternion(a[0], a[1], a[2], a[3]); }
             if (t.IsArray)
             {
