@@ -100,10 +100,10 @@ namespace UnityEngine
                 }
         }
 
-        internal static void Broadcast(string message, object value)
+        internal static void Broadcast(string message)
         {
             foreach (var mb in LiveScripts())
-                if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, message, value, value != null);
+                if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, message);
         }
 
         internal static void Destroy(Object obj)
@@ -147,7 +147,7 @@ namespace UnityEngine
         {
             if (mb.m_Destroyed) return;
             StopCoroutines(mb);
-            CancelInvokes(mb, null);
+            s_Invokes.RemoveAll(i => i.owner == (object)mb);
             if (mb.m_OnEnableCalled) { mb.m_OnEnableCalled = false; Messages.Call(mb, "OnDisable"); }
             if (mb.m_Awoken) Messages.Call(mb, "OnDestroy");
             mb.m_Destroyed = true;
@@ -199,11 +199,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
         {
             s_Invokes.Add(new PendingInvoke { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
         }
 
         internal static void AddDelayedPlay(AudioSource source, float delay) { s_DelayedPlays.Add((source, Time.time + delay)); }

@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             if (EngineHost.QuitRequested) return;
             EngineHost.QuitRequested = true;
-            Engine.Broadcast("OnApplicationQuit", null);
+            Engine.Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
         }
 
