@@ -128,13 +128,16 @@ namespace AntWar
 			_bonusResources.Reset();
 
 			// The gem balance is only ever raised here, never lowered. Starting gems of 10 against
-			// a balance of 4 credits 6.
+			// a balance of 4 credits 6. The starting gems then leave Resources.Gems, which holds
+			// only the gems earned during a day.
 			int gems = MarketManager.Currency.GetBalance("gems");
 
 			if (_resources.Gems > gems)
 			{
 				MarketManager.Currency.CreditBalance("gems", _resources.Gems - gems);
 			}
+
+			_resources.Gems = 0;
 
 			_consumedFood = 0;
 			_scoutJobAllocation = state.InitialScoutJobAllocation;
@@ -218,6 +221,8 @@ namespace AntWar
 			_nurseJobAllocation = AntWarPrefs.GetFloat("player.nurseJobAllocation", _nurseJobAllocation);
 			_workerJobAllocation = AntWarPrefs.GetFloat("player.workerJobAllocation", _workerJobAllocation);
 			_soldierJobAllocation = AntWarPrefs.GetFloat("player.soldierJobAllocation", _soldierJobAllocation);
+			// The restored population was split with Reset's shares; recount with the restored ones.
+			UpdateAntCounts();
 			_forageFactor = AntWarPrefs.GetFloat("player.forageFactor", _forageFactor);
 			_hatchFactor = AntWarPrefs.GetFloat("player.hatchFactor", _hatchFactor);
 			_digFactor = AntWarPrefs.GetFloat("player.digFactor", _digFactor);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using AntWar.Market;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -40,6 +41,63 @@ namespace AntWar.Tests
             Assert.Equal(13, Player.Current.Resources.Food);
             Assert.True(Player.Current.HasUpgrade("weather_station"));
             Assert.True(Find("GUI(Clone)/Colony").activeInHierarchy);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        /// <summary>Quits the running game as Application.Quit does, then boots again and presses Resume.</summary>
+        private static Player QuitAndResume()
+        {
+            Application.Quit();
+            EngineHost.Reset();
+            BootToMainMenu();
+            Press("Main Menu/Resume Game");
+            return Player.Current;
+        }
+
+        [Fact]
+        public void NewGameShowsTheGemsThatCanBeSpent()
+        {
+            StartNewGame();
+            EngineHost.RunFrame();
+            Assert.Equal(MarketManager.Currency.GetBalance("gems").ToString(), Text("GUI(Clone)/HUD/Gems"));
+            Assert.Equal(Game.Model.InitialGems, MarketManager.Currency.GetBalance("gems"));
+        }
+
+        [Fact]
+        public void ResumeKeepsEachJobsAntsAndTheOffence()
+        {
+            StartNewGame();
+            Player player = Player.Current;
+            player.Resources.Population = 29;
+            Press("GUI(Clone)/Colony/Tabs/Jobs");
+            Find("GUI(Clone)/Colony/Jobs/Soldiers").GetComponent<UISlider>().value = 0.5f;
+            int[] counts = { player.ScoutAntCount, player.NurseAntCount, player.WorkerAntCount, player.SoldierAntCount };
+            int offence = player.TotalColonyOffence;
+
+            player = QuitAndResume();
+            Assert.Equal(counts, new[] { player.ScoutAntCount, player.NurseAntCount, player.WorkerAntCount, player.SoldierAntCount });
+            Assert.Equal(offence, player.TotalColonyOffence);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void GameSavedAtALevelsMaximumResumesAtTheNextLevelWithoutLevellingAgain()
+        {
+            StartNewGame();
+            Player player = Player.Current;
+            player.Resources.Population = Game.Model.Levels.Lookup(1).MaximumPopulation;
+            player.CheckLevelUp(); // as the end of a day does
+            Assert.Equal(2, player.Level.LevelNumber);
+            float hatch = player.HatchFactor;
+
+            player = QuitAndResume();
+            Assert.Equal(2, player.Level.LevelNumber);
+            foreach (var e in Game.Model.Events) e.chance = 0f;
+            Press("GUI(Clone)/Colony/SimulateDayButton");
+            EngineHost.RunSeconds(5.5f);
+            Assert.False(Find("GUI(Clone)/LevelUp").activeInHierarchy);
+            Assert.Equal(2, player.Level.LevelNumber);
+            Assert.Equal(hatch, player.HatchFactor);
             Assert.Empty(EngineHost.Errors);
         }
 

@@ -35,15 +35,16 @@ namespace AntWar.Model
 	public sealed class LevelRecordStore : EventChanceModifierStore<int, LevelRecord>
 	{
 		/// <summary>
-		/// The first level whose maximum population is at or above the population, so each level
-		/// covers the range above the previous level's maximum up to its own. Past the last level,
-		/// the last level.
+		/// The first level whose maximum population is above the population, so each level covers
+		/// the range from the previous level's maximum up to just below its own, as
+		/// Player.CheckLevelUp counts a level done once its maximum is reached. Past the last
+		/// level, the last level.
 		/// </summary>
 		public LevelRecord LookupByPopulation(int population)
 		{
 			foreach (LevelRecord level in this)
 			{
-				if (population <= level.MaximumPopulation)
+				if (population < level.MaximumPopulation)
 				{
 					return level;
 				}
