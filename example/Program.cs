@@ -73,8 +73,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Each active label as "PATH: text" (without NGUI's colour codes, which a player sees as colours), each active object that
-    /// takes a press as "[press] PATH".
+    /// Each active label as "PATH: text" (without NGUI's colour codes, which a player sees as colours), each active sprite as
+    /// "PATH [sprite NAME]", each active object that takes a press as "[press] PATH".
     /// </summary>
     private static void Print(string command)
     {
@@ -84,6 +84,9 @@ public static class Program
             UILabel label = go.GetComponent<UILabel>();
             if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
                 Console.WriteLine("  " + EngineHost.PathOf(go) + ": " + Regex.Replace(label.text, @"\[([0-9a-fA-F]{6}|-)\]", "").Replace("\n", "\n    "));
+            UISprite sprite = go.GetComponent<UISprite>();
+            if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+                Console.WriteLine("  " + EngineHost.PathOf(go) + " [sprite " + sprite.spriteName + "]");
             if (EngineHost.TakesPress(go)) Console.WriteLine("  [press] " + EngineHost.PathOf(go));
         }
     }

@@ -89,11 +89,11 @@ namespace AntWar.Example
             foreach (string effect in new[] { "_darkCloudsEffect", "_fluffyCloudsEffect", "_rainbowEffect", "_lightningEffect", "_hailEffect", "_rainEffect", "_iceStormEffect", "_snowEffect" })
             {
                 var go = Add(effect.Substring(1, effect.Length - 7), weather.transform);
-                if (effect == "_rainbowEffect") go.AddComponent<UIWidget>();
+                go.AddComponent<UISprite>().spriteName = go.name;
                 Set(effects, effect, go);
             }
             var darkSky = Add("Dark Sky", content.transform);
-            darkSky.SetActive(false);
+            darkSky.AddComponent<UISprite>().spriteName = "dark_sky";
             darkSky.AddComponent<InitializeDarkSky>();
         }
     }

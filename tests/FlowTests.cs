@@ -230,29 +230,53 @@ namespace AntWar.Tests
         }
 
         [Fact]
-        public void WeatherPanelShowsCelsiusThenFahrenheit()
+        public void WeatherPanelShowsTheForecastBeforeTheDayAndItsWeatherDuringIt()
         {
-            StartNewGame();
+            StartGameWithEvent();
             Game.TemperatureFormat = TemperatureFormat.Celsius; // a static that outlives the engine's reset
             WeatherSimulator weather = Game.WeatherSimulator;
             for (int i = 0; i < 50 && weather.SkyType == weather.PredictedSkyType; i++)
-                Game.EventSimulator.StepToNextDay(); // a day whose forecast differs, so the icons tell them apart
+                Game.EventSimulator.StepToNextDay(); // a day whose forecast differs, so the two tell apart
             Assert.NotEqual(weather.SkyType, weather.PredictedSkyType);
             EngineHost.RunFrame();
-            string today = Localization.Localize("Sky." + weather.SkyType), tomorrow = Localization.Localize("Sky." + weather.PredictedSkyType);
             string celsius = Localization.Localize("Weather.Celsius"), fahrenheit = Localization.Localize("Weather.Fahrenheit");
-            Assert.Equal(string.Format(Localization.Localize("Weather.Today"), string.Format(celsius, Mathf.RoundToInt((weather.Temperature - 32f) * 5f / 9f)), today),
-                Text(Gui + "HUD/Weather/Today"));
-            Assert.Equal(string.Format(Localization.Localize("Weather.Tomorrow"), string.Format(celsius, Mathf.RoundToInt((weather.PredictedTemperature - 32f) * 5f / 9f)), tomorrow),
-                Text(Gui + "HUD/Weather/Tomorrow"));
-            Assert.Equal(weather.LookupIcon(weather.SkyType), Find(Gui + "HUD/Weather/TodayIcon").GetComponent<UISprite>().spriteName);
-            Assert.Equal(weather.LookupIcon(weather.PredictedSkyType), Find(Gui + "HUD/Weather/TomorrowIcon").GetComponent<UISprite>().spriteName);
+            Assert.Equal(string.Format(Localization.Localize("Weather.Forecast"), string.Format(celsius, Mathf.RoundToInt((weather.PredictedTemperature - 32f) * 5f / 9f)),
+                Localization.Localize("Sky." + weather.PredictedSkyType)), Text(Gui + "HUD/Weather/Forecast"));
+            Assert.Equal(weather.LookupIcon(weather.PredictedSkyType), Find(Gui + "HUD/Weather/ForecastIcon").GetComponent<UISprite>().spriteName);
+            Assert.False(Shows("HUD/Weather/Today") || Shows("HUD/Weather/TodayIcon"));
 
+            SimulateDay();
+            Assert.False(Shows("HUD/Weather/Forecast") || Shows("HUD/Weather/ForecastIcon"));
+            Assert.Equal(weather.LookupIcon(weather.SkyType), Find(Gui + "HUD/Weather/TodayIcon").GetComponent<UISprite>().spriteName);
             Press(Gui + "HUD/Weather/TemperatureFormatButton");
-            Assert.Equal(string.Format(Localization.Localize("Weather.Today"), string.Format(fahrenheit, Mathf.RoundToInt(weather.Temperature)), today),
-                Text(Gui + "HUD/Weather/Today"));
-            Press(Gui + "HUD/Weather/TemperatureFormatButton");
-            Assert.Contains(celsius.Replace("{0}", ""), Text(Gui + "HUD/Weather/Tomorrow"));
+            Assert.Equal(string.Format(Localization.Localize("Weather.Today"), string.Format(fahrenheit, Mathf.RoundToInt(weather.Temperature)),
+                Localization.Localize("Sky." + weather.SkyType)), Text(Gui + "HUD/Weather/Today"));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void AnOvercastDayShowsTheDarkSkyAndAClearOneHidesIt()
+        {
+            StartGameWithEvent();
+            System.Action<float> nextDayCloudy = cloudy =>
+            {
+                foreach (WeatherRecord month in Game.Model.Weather)
+                {
+                    month.PartlyCloudyChance = month.PrecipitationChance = 0f;
+                    month.CloudyChance = cloudy;
+                }
+                Game.EventSimulator.StepToNextDay();
+                SimulateDay();
+                EngineHost.RunSeconds(5.5f);
+            };
+            nextDayCloudy(1f);
+            GameObject darkSky = Find("Location Content/Dark Sky"), darkClouds = Find(Gui + "SimulateDay/Weather Effects/darkClouds");
+            Assert.True(darkSky.activeInHierarchy && darkClouds.activeInHierarchy);
+            Press(Gui + "SimulateDay/ReturnToColonyButton");
+
+            nextDayCloudy(0f);
+            Assert.Equal(SkyType.ClearSkies, Game.WeatherSimulator.SkyType);
+            Assert.False(darkSky.activeInHierarchy || darkClouds.activeInHierarchy);
             Assert.Empty(EngineHost.Errors);
         }
 
