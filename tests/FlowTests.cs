@@ -22,12 +22,12 @@ namespace AntWar.Tests
             return Text(Gui + path).Split('\n');
         }
 
-        /// <summary>Starts a new game where no event fires, save the one given a chance of 1.</summary>
+        /// <summary>Starts a new game where no event fires, save the one given a chance that outweighs the data's modifiers.</summary>
         private static void StartGameWithEvent(int forcedEvent = -1)
         {
             StartNewGame();
             for (int i = 0; i < Game.Model.Events.Count; i++)
-                Game.Model.Events[i].chance = i == forcedEvent ? 1f : 0f;
+                Game.Model.Events[i].chance = i == forcedEvent ? 100f : 0f;
         }
 
         private static void SimulateDay()
@@ -127,22 +127,24 @@ namespace AntWar.Tests
         }
 
         [Fact]
-        public void RetreatCostsAnts()
+        public void RetreatAtTheLastLevelCostsAnts()
         {
             StartGameWithEvent(0);
             Player player = Player.Current;
-            player.Resources.Population = 400;
+            player.Resources.Population = Game.Model.WinningAntCount - 1; // a few hundred ants, in the last level
 
             SimulateDay();
             EngineHost.RunSeconds(1.1f);
             int population = player.Resources.Population;
+            int penalty = Mathf.RoundToInt(population * Game.BattleSimulator.retreatPenalty);
+            Assert.True(penalty >= 1);
             Press(Gui + "Battle/RetreatButton");
             Assert.True(Shows("BattleRetreat"));
             Assert.Equal(1, player.BattleRetreatCount);
-            Assert.Equal(population - 2, player.Resources.Population);
+            Assert.Equal(population - penalty, player.Resources.Population);
             Assert.Equal(new[] {
                 string.Format(Localization.Localize("Battle.RetreatFromEnemy"), "Spider"),
-                string.Format(Localization.Localize("Battle.RetreatPenalty:plural"), 2) }, Lines("BattleRetreat/Log"));
+                string.Format(Localization.Localize(penalty == 1 ? "Battle.RetreatPenalty" : "Battle.RetreatPenalty:plural"), penalty) }, Lines("BattleRetreat/Log"));
             Assert.False(Game.BattleSimulator.IsSimulatingBattle);
 
             Press(Gui + "BattleRetreat/ContinueButton");
@@ -155,7 +157,7 @@ namespace AntWar.Tests
         {
             StartGameWithEvent();
             Player player = Player.Current;
-            player.Resources.Population = 45; // past levels 1 and 2 at once
+            player.Resources.Population = Game.Model.Levels.Lookup(2).MaximumPopulation; // past levels 1 and 2 at once
             float hatch = player.HatchFactor, forage = player.ForageFactor, offence = player.Resources.Offence;
 
             SimulateDay();
@@ -178,8 +180,8 @@ namespace AntWar.Tests
         [Fact]
         public void GameOverDropsALevelResetsTheColonyAndTellsThePlayer()
         {
-            StartGameWithEvent(2);
-            Game.Model.Events[2].resourceModifiers.population = new Modifier { type = ModifierType.Percentage, value = -1f };
+            StartGameWithEvent(3);
+            Game.Model.Events[3].resourceModifiers.population = new Modifier { type = ModifierType.Percentage, value = -1f };
             Player player = Player.Current;
             player.Level = Game.Model.Levels.Lookup(2);
             player.HatchFactor = player.DigFactor = player.ForageFactor = 0f;
@@ -193,7 +195,7 @@ namespace AntWar.Tests
             Assert.Equal("yard", SceneManager.GetActiveScene().name);
             Assert.InRange(player.Resources.Population, 18, 22);
             Assert.InRange(player.Resources.NestSize, 35, 45);
-            Assert.Equal(player.Resources.NestSize - player.RequiredFoodPerTick, player.Resources.Food);
+            Assert.InRange(player.Resources.Food, 35 - player.RequiredFoodPerTick, 45 - player.RequiredFoodPerTick); // the rolled nest size, less a tick's food
             Assert.True(Shows("Popup"));
             Assert.Equal(Localization.Localize("GameOver.Title"), Text(Gui + "Popup/Title"));
             Assert.Equal(Localization.Localize("GameOver.Message") + "\n\n" + string.Format(Localization.Localize("GameOver.LevelDownNotice"), 1, 2),

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using AntWar.Model;
 using UnityEngine;
 using Xunit;
@@ -70,6 +71,23 @@ namespace AntWar.Tests
             Assert.False(everyDay(exactSky));
             Player.Current.RecordUpgrade("news_room", 1);
             Assert.True(everyDay(exactSky));
+        }
+
+        [Fact]
+        public void AnEventsChanceChangesWithThePlaceAsTheDataSays()
+        {
+            StartNewGame();
+            for (int i = 0; i < Game.Model.Events.Count; i++)
+                Game.Model.Events[i].chance = i == 3 ? 0.2f : 0f; // the fallen apple alone
+            Func<double> share = () => Enumerable.Range(0, 5000).Count(_ => Game.EventSimulator.GetRandomEvent() != null) / 5000.0;
+            double inYard = share();
+            Game.Current.LoadLocationScene("forest");
+            EngineHost.RunFrame();
+            double inForest = share();
+
+            float ratio = Game.Model.Locations.Lookup("forest").EventChanceModifiers[3] / Game.Model.Locations.Lookup("yard").EventChanceModifiers[3];
+            Assert.NotEqual(1f, ratio);
+            Assert.InRange(inForest / inYard, ratio * 0.8, ratio * 1.25);
         }
 
         [Fact]
