@@ -56,7 +56,7 @@ public static class Program
                 else { slider.value = value; EngineHost.RunFrame(); }
                 break;
             case "key":
-                if (Enum.TryParse(rest, true, out KeyCode key)) EngineHost.PressKey(key);
+                if (Enum.TryParse(rest, true, out KeyCode key)) { EngineHost.PressKey(key); EngineHost.RunFrame(); }
                 else Console.WriteLine("! unknown key '" + rest + "'");
                 break;
             case "wait":

@@ -102,6 +102,21 @@ namespace AntWar.Tests
         }
 
         [Fact]
+        public void ReturnKeyStartsTheDayAndEscapeQuitsTheGameToBeResumed()
+        {
+            StartNewGame();
+            EngineHost.PressKey(KeyCode.Return);
+            Assert.True(Find("GUI(Clone)/SimulateDay").activeInHierarchy);
+            Assert.True(Game.EventSimulator.IsSimulatingEvents);
+            int population = Player.Current.Resources.Population;
+
+            EngineHost.PressKey(KeyCode.Escape);
+            Assert.True(EngineHost.QuitRequested);
+            Assert.Equal(population, QuitAndResume().Resources.Population);
+            Assert.True(Find("GUI(Clone)/Colony").activeInHierarchy);
+        }
+
+        [Fact]
         public void EscapeOnMainMenuQuits()
         {
             BootToMainMenu();
