@@ -102,9 +102,17 @@ namespace AntWar.Tests
         }
 
         [Fact]
-        public void ReturnKeyStartsTheDayAndEscapeQuitsTheGameToBeResumed()
+        public void ReturnStartsTheDaySpaceReturnsToTheColonyAndEscapeQuitsTheGameToBeResumed()
         {
             StartNewGame();
+            EngineHost.PressKey(KeyCode.Return);
+            EngineHost.RunSeconds(7f);
+            Assert.False(Game.EventSimulator.IsSimulatingEvents);
+            EngineHost.PressKey(KeyCode.Space);
+            Assert.True(Find("GUI(Clone)/Colony").activeInHierarchy);
+            Assert.False(Game.EventSimulator.IsSimulatingEvents);
+            Assert.Equal(2, Game.Current.DayNumber);
+
             EngineHost.PressKey(KeyCode.Return);
             Assert.True(Find("GUI(Clone)/SimulateDay").activeInHierarchy);
             Assert.True(Game.EventSimulator.IsSimulatingEvents);
