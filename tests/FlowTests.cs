@@ -177,8 +177,8 @@ namespace AntWar.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
-        [Fact]
-        public void GameOverDropsALevelResetsTheColonyAndTellsThePlayer()
+        /// <summary>At level 2 in the garden, with no hatching, digging or foraging, the day's forced apple event kills every ant and ends the game.</summary>
+        private static Player StartGameThatEndsInTheGarden()
         {
             StartGameWithEvent(3);
             Game.Model.Events[3].resourceModifiers.population = new Modifier { type = ModifierType.Percentage, value = -1f };
@@ -187,7 +187,13 @@ namespace AntWar.Tests
             player.HatchFactor = player.DigFactor = player.ForageFactor = 0f;
             Game.Current.LoadLocationScene("garden");
             EngineHost.RunFrame();
+            return player;
+        }
 
+        [Fact]
+        public void GameOverDropsALevelResetsTheColonyAndTellsThePlayer()
+        {
+            Player player = StartGameThatEndsInTheGarden();
             SimulateDay();
             EngineHost.RunSeconds(1.5f);
             Assert.False(Game.EventSimulator.IsSimulatingEvents); // the day ends at once
@@ -203,6 +209,23 @@ namespace AntWar.Tests
 
             Press(Gui + "Popup/OkButton");
             Assert.False(Shows("Popup"));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheYardLoadedByAGameOverOnAClearDayShowsNoSkyEffects()
+        {
+            StartGameThatEndsInTheGarden();
+            foreach (WeatherRecord month in Game.Model.Weather)
+                month.PartlyCloudyChance = month.PrecipitationChance = month.CloudyChance = 0f;
+            Game.EventSimulator.StepToNextDay();
+            SimulateDay();
+            EngineHost.RunSeconds(1.5f);
+            Assert.Equal("yard", SceneManager.GetActiveScene().name);
+            Assert.Equal(SkyType.ClearSkies, Game.WeatherSimulator.SkyType);
+            Assert.Null(EngineHost.Find("Location Content/Weather Effects")); // taken under the day screen
+            Assert.All(Find(Gui + "SimulateDay/Weather Effects").transform.Cast<Transform>(), effect => Assert.False(effect.gameObject.activeSelf));
+            Assert.False(Find("Location Content/Dark Sky").activeSelf);
             Assert.Empty(EngineHost.Errors);
         }
 

@@ -32,6 +32,11 @@ namespace AntGUI
         private WeatherEffects _weatherEffects;
 
         /// <summary>
+        /// The location content last shown with the day screen.
+        /// </summary>
+        private GameObject _dayContent;
+
+        /// <summary>
         /// Shows the screen and hides the others. The location's content shows only with the day screen.
         /// </summary>
         public AntScreen ActiveScreen
@@ -54,6 +59,7 @@ namespace AntGUI
 
                 if (value == AntScreen.SimulateDay)
                 {
+                    _dayContent = content;
                     // A location's effects are still under its content until they first show; those of
                     // an earlier location are replaced.
                     WeatherEffects effects = (content != null ? content.GetComponentInChildren<WeatherEffects>(true) : null);
@@ -70,6 +76,17 @@ namespace AntGUI
 
                     WeatherEffects.UpdateWeatherVisualization();
                 }
+            }
+        }
+
+        /// <summary>
+        /// Content that loads while the day screen shows (the yard after a game over) is taken as on a switch to it.
+        /// </summary>
+        void Update()
+        {
+            if (_activeScreen == AntScreen.SimulateDay && LocationContentContainer.Current != _dayContent)
+            {
+                ActiveScreen = AntScreen.SimulateDay;
             }
         }
 
