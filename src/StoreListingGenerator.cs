@@ -154,7 +154,7 @@ namespace AntWar {
                     var nextItem = stageIndex != -1 ? entry.Stages[stageIndex].Item : null;
                     
                     // If the item list has been maxed out and maxed entries are shown, use the last item.
-                    if (HideMaxedEntries == false && nextItem == null) {
+                    if (HideMaxedEntries == false && nextItem == null && entry.LastStage != null) {
                         nextItem = entry.LastStage.Item;
                     }
                     

@@ -79,7 +79,9 @@ namespace AntWar.Tests
         [Fact]
         public void StagedEntryAdvancesToItsNextStageThenShowsOwned()
         {
-            OpenStore();
+            StartNewGame();
+            Find(Store + "Items/Listing").GetComponent<StoreListingGenerator>().Entries.Add(new StoreListingEntry()); // no stages
+            Press("GUI(Clone)/Colony/Tabs/Store");
             Player player = Player.Current;
             float forage = player.ForageFactor;
             Assert.Equal("Stage 1", Text(Row(2) + "/Stage"));
