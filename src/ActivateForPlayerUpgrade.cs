@@ -32,6 +32,9 @@ namespace AntWar
             
             public void CheckForActivate()
             {
+                if (target == null) {
+                    return;
+                }
                 target.SetActive(Player.Current.HasUpgrade(upgradeName, requiredUpgradeLevel) ? !deactivateInstead : deactivateInstead);
             }
         }
