@@ -415,8 +415,9 @@ namespace AntWar
                 // them.
                 AddDailyBonusResources();
                 ReportConsumedFood();
-                StoreFoundFood();
+                // The nest is capped first, so the food cap holds for the final nest size.
                 CheckNestSize();
+                StoreFoundFood();
 
                 IsSimulatingEvents = false;
             }
