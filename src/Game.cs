@@ -90,7 +90,7 @@ namespace AntWar
 
             set
             {
-                if (value != s_CachedTemperatureFormat) {
+                if (value != TemperatureFormat) {
                     s_CachedTemperatureFormat = value;
                     AntWarPrefs.SetInt("temperatureFormat", (value == TemperatureFormat.Celsius ? 0 : 1));
                 }
