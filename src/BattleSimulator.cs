@@ -94,10 +94,10 @@ namespace AntWar
 			
 			// Rounded penalty; the population is only reduced when at least one ant would remain
 			// afterwards.
-			int population	= Mathf.RoundToInt(resources.Population * retreatPenalty);
+			int penalty	= Mathf.RoundToInt(resources.Population * retreatPenalty);
 			// Avoids the discomfort of the player losing their last ant to the retreat penalty.
-			if (resources.Population - population >= 1)
-				resources.Population -= population;
+			if (resources.Population - penalty >= 1)
+				resources.Population -= penalty;
 			
 			Game.GUI.ActiveScreen = AntScreen.BattleRetreat;
 			FeedbackScroller feed = Game.GUI.BattleRetreatScreen.Feedback;
@@ -106,9 +106,9 @@ namespace AntWar
 			// EnemyRecord is read before EndBattle clears it; reversing the order would
 			// dereference null.
 			feed.Log(string.Format(Localization.Localize("Battle.RetreatFromEnemy"), EnemyRecord.Name));
-			feed.Log(string.Format(Localization.Localize(population == 1 
+			feed.Log(string.Format(Localization.Localize(penalty == 1 
 					? "Battle.RetreatPenalty" 
-					: "Battle.RetreatPenalty:plural"), population));
+					: "Battle.RetreatPenalty:plural"), penalty));
 			
 			EndBattle();
 		}
@@ -206,23 +206,23 @@ namespace AntWar
 		{
 			Player player		= Player.Current;
 			// Player values
-			int horde			= player.HitPoints;
-			float power			= player.TotalColonyOffence;
-			float conservation	= player.TotalColonyDefence;
+			int hitPoints		= player.HitPoints;
+			float offence		= player.TotalColonyOffence;
+			float defence		= player.TotalColonyDefence;
 
 			// Enemies values
-			int hordeEnemy		= EnemyHitPoints;
-			float powerEnemy	= EnemyOffence;
-			float conservationEnemy	= EnemyDefence;
+			int enemyHitPoints	= EnemyHitPoints;
+			float enemyOffence	= EnemyOffence;
+			float enemyDefence	= EnemyDefence;
 			
 			// Turns each side needs to wipe out the other; a zero or negative divisor yields
 			// infinity or a negative value, so the branches below test the divisor sign first.
-			float resistanceTime = horde / (powerEnemy - conservation);
-			float assaultTime	= hordeEnemy / (power - conservationEnemy);
+			float resistanceTime = hitPoints / (enemyOffence - defence);
+			float assaultTime	= enemyHitPoints / (offence - enemyDefence);
 			byte confidenceAttack = 0, confidenceRetreat = 0;
 
 			// Will we loose ?
-			if (horde >= hordeEnemy) {
+			if (hitPoints >= enemyHitPoints) {
 				confidenceAttack += 1;
 			} else {
 				confidenceRetreat += 1;
@@ -231,7 +231,7 @@ namespace AntWar
 			string advice;
 			
 			// Control our Offence
-			if (power > conservationEnemy) {
+			if (offence > enemyDefence) {
 				
 				if (assaultTime < 2) {
 					advice = Localization.Localize("Advisor.StrongOffence");
@@ -249,7 +249,7 @@ namespace AntWar
 			
 			// This block overwrites the offence message, so only the defence assessment is shown;
 			// the offence checks affect the confidence totals alone.
-			if (powerEnemy > conservation) {
+			if (enemyOffence > defence) {
 				if (resistanceTime < 2) {
 					advice = Localization.Localize("Advisor.VeryWeakDefence");
 					confidenceRetreat += 3;
