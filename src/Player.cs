@@ -616,8 +616,8 @@ namespace AntWar
 			//if job allocation is full then number ants must sum exactly to the total population
 			if (Mathf.Approximately(this.UnallocatedJobPercentage, 0.0f))
 			{
-				int prev = _scoutAntCount + _nurseAntCount + _workerAntCount + _soldierAntCount;
-				int remainder = totalPopulation - prev;
+				int assignedAntCount = _scoutAntCount + _nurseAntCount + _workerAntCount + _soldierAntCount;
+				int remainder = totalPopulation - assignedAntCount;
 
 				// The leftover ants go to the largest share, with ties settled in the order scout,
 				// nurse, worker, soldier. With a partial allocation, the floored-away ants stay

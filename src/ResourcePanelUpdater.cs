@@ -116,9 +116,9 @@ namespace AntWar
 
                 // Clamped so the bar never goes past full. The end triangle shows once population
                 // reaches the level maximum.
-                int localPopulation = Mathf.Min(realResources.Population, player.Level.MaximumPopulation);
-                progressLevelProgress.value = ((float)localPopulation / player.Level.MaximumPopulation);
-                progressLevelEndTriangle.enabled = (localPopulation == player.Level.MaximumPopulation);
+                int cappedPopulation = Mathf.Min(realResources.Population, player.Level.MaximumPopulation);
+                progressLevelProgress.value = ((float)cappedPopulation / player.Level.MaximumPopulation);
+                progressLevelEndTriangle.enabled = (cappedPopulation == player.Level.MaximumPopulation);
             }
 
             if (_level != player.Level.LevelNumber)

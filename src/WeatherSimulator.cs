@@ -186,15 +186,15 @@ namespace AntWar
             // The same two draws feed the actual and the predicted sky. The forecast differs only
             // when an approximated draw crosses a band edge or the predicted temperature crosses a
             // threshold.
-            float skyType = UnityEngine.Random.value;
-            float rain = UnityEngine.Random.value;
-            SkyType = SampleSkyType(date, skyType, rain, Temperature);
+            float skyDraw = UnityEngine.Random.value;
+            float rainDraw = UnityEngine.Random.value;
+            SkyType = SampleSkyType(date, skyDraw, rainDraw, Temperature);
 
-            skyType = AnarchyRandomUtility.ApproximateValue(skyType, CalculateSkyAccuracy());
-            rain = AnarchyRandomUtility.ApproximateValue(rain, CalculateRainAccuracy());
+            skyDraw = AnarchyRandomUtility.ApproximateValue(skyDraw, CalculateSkyAccuracy());
+            rainDraw = AnarchyRandomUtility.ApproximateValue(rainDraw, CalculateRainAccuracy());
             // Uses PredictedTemperature, so a temperature error can also change the forecast
             // precipitation.
-            PredictedSkyType = SampleSkyType(date, skyType, rain, PredictedTemperature);
+            PredictedSkyType = SampleSkyType(date, skyDraw, rainDraw, PredictedTemperature);
         }
 
         /// <summary>

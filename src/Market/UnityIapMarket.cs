@@ -45,7 +45,7 @@ namespace AntWar.Market
             return Purchasing.PurchaseProcessingResult.Complete;
         }
 
-        void Purchasing.IStoreListener.OnPurchaseFailed(Purchasing.Product i, Purchasing.PurchaseFailureReason p)
+        void Purchasing.IStoreListener.OnPurchaseFailed(Purchasing.Product product, Purchasing.PurchaseFailureReason failureReason)
         {
             if (PurchaseFailed != null) {
                 PurchaseFailed();
@@ -57,14 +57,14 @@ namespace AntWar.Market
             var module = Purchasing.StandardPurchasingModule.Instance();
             var builder = Purchasing.ConfigurationBuilder.Instance(module);
             foreach (var marketItem in MarketManager.MarketItems) {
-                var pt = default(Purchasing.ProductType);
+                var productType = default(Purchasing.ProductType);
                 switch (marketItem.Type) {
                     case MarketItemType.Consumable: {
-                        pt = Purchasing.ProductType.Consumable;
+                        productType = Purchasing.ProductType.Consumable;
                         break;
                     }
                     case MarketItemType.NonConsumable: {
-                        pt = Purchasing.ProductType.NonConsumable;
+                        productType = Purchasing.ProductType.NonConsumable;
                         break;
                     }
                     default: {
@@ -72,7 +72,7 @@ namespace AntWar.Market
                     }
                 }
 
-                builder.AddProduct(marketItem.GetSKU(this), pt);
+                builder.AddProduct(marketItem.GetSKU(this), productType);
             }
 
             Debug.Log("Initializing Unity IAP...");
