@@ -5,6 +5,7 @@ using System.Text;
 
 using UnityEngine;
 
+using AntWar.Market;
 using AntWar.Model;
 using AntWar.ObjectModel;
 
@@ -353,7 +354,7 @@ namespace AntWar
             int dayNumber = Game.Current.DayNumber - 1; // because it's already an increment
             // With dayNumber = DayNumber − 1, the gem fires on days 10, 20, 30 and so on, and only
             // if the wormhole item was purchased.
-            bool gemTax = dayNumber > 0 && dayNumber % 10 == 9 && Market.MarketExtensions.HasPurchasedItem(Market.MarketManager.Purchases, "iap.gem_wormhole");
+            bool gemTax = dayNumber > 0 && dayNumber % 10 == 9 && Market.MarketManager.Purchases.HasPurchasedItem("iap.gem_wormhole");
             if(gemTax)
             {
                 player.Resources.Gems++;

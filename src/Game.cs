@@ -371,8 +371,7 @@ namespace AntWar
         /// </summary>
         public bool CheckForGameOver()
         {
-            bool isGameOver = (Player.Current.Resources.Population == 0);
-            return isGameOver;
+            return Player.Current.Resources.Population == 0;
         }
 
         /// <summary>

@@ -700,7 +700,7 @@ namespace AntWar
 				// Defence grows with nest space per ant. Nest 200 and population 100, with offence
 				// 2 and defence 3, gives 12.
 				float basicDefence = Resources.Offence * Resources.Defence * 
-					((float) (Resources.NestSize / (float) Resources.Population));
+					(Resources.NestSize / (float) Resources.Population);
 
 				float antDefence = 
 					(ScoutAntCount * model.AntJobs[0].DefenceModifier * basicDefence) +

@@ -117,7 +117,7 @@ namespace AntWar {
                     return;
                 }
                 // The clone goes under this transform and keeps its own local position and scale.
-                StoreItemTemplate entryInstance = (StoreItemTemplate)Instantiate(template);
+                StoreItemTemplate entryInstance = Instantiate(template);
                 entryInstance.transform.SetParentKeepLocalTransform(cachedTransform);
                 _entryInstances.Add(entryInstance);
                 

@@ -27,7 +27,7 @@ namespace AntWar.Market
         /// </summary>
         public static bool CanAfford(this IVirtualCurrencyManager currencyManager, string currencyId, int amount)
         {
-            return ((amount <= currencyManager.GetBalance(currencyId)));
+            return amount <= currencyManager.GetBalance(currencyId);
         }
     }
 }
