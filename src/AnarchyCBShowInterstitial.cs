@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class AnarchyCBShowInterstitial : MonoBehaviour {
 
-  public AnarchyCBShowInterstitial() {
-  }
   /// <summary>
   /// Runs on every activation, so each re-enable requests another interstitial.
   /// </summary>

@@ -11,10 +11,6 @@ namespace AntWar.Model
 	[Serializable]
 	public abstract class EventChanceModifierRecord
 	{
-		protected EventChanceModifierRecord()
-		{
-		}
-
 		[SerializeField]
 		private float[] _eventChanceModifiers = AnarchyArrayUtility.EmptyFloatArray;
 
@@ -33,10 +29,6 @@ namespace AntWar.Model
 		where TKey : IComparable
 		where TRecord : EventChanceModifierRecord, IRecord<TKey>
 	{
-		protected EventChanceModifierStore()
-		{
-		}
-	
 		public override void Add(TRecord record)
 		{
 			base.Add(record);
@@ -52,10 +44,6 @@ namespace AntWar.Model
 
 	public sealed class AntTypeRecordStore : EventChanceModifierStore<string, AntTypeRecord>
 	{
-		public AntTypeRecordStore()
-		{
-		}
-		
 		public static AntTypeRecordStore Create(string name, AntSystemModel model)
 		{
 			AntTypeRecordStore newStore = CreateHelper<AntTypeRecordStore>(name, model);
@@ -70,10 +58,6 @@ namespace AntWar.Model
 
 	public sealed class EnemyRecordStore : GenericRecordStore<int, EnemyRecord>
 	{
-		public EnemyRecordStore()
-		{
-		}
-		
 		public static EnemyRecordStore Create(string name, AntSystemModel model)
 		{
 			EnemyRecordStore newStore = CreateHelper<EnemyRecordStore>(name, model);
@@ -88,10 +72,6 @@ namespace AntWar.Model
 	
 	public sealed class SeasonRecordStore : EventChanceModifierStore<int, SeasonRecord>
 	{
-		public SeasonRecordStore()
-		{
-		}
-
 		public static SeasonRecordStore Create(string name, AntSystemModel model)
 		{
 			SeasonRecordStore newStore = CreateHelper<SeasonRecordStore>(name, model);

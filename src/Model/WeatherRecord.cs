@@ -102,10 +102,6 @@ namespace AntWar.Model
 	/// </summary>
 	public sealed class WeatherRecordStore : EventChanceModifierStore<int, WeatherRecord>
 	{
-		public WeatherRecordStore()
-		{
-		}
-
 		public static WeatherRecordStore Create(string name, AntSystemModel model)
 		{
 			WeatherRecordStore store = CreateHelper<WeatherRecordStore>(name, model);
